@@ -74,8 +74,8 @@ namespace Dravatia.BabyCareDay
 				}
 
 				if (m_rectTransform.X () <= m_targetMove) {
-					m_selectedEvent = -1;
 					GenerateMoveDoneEvent ();
+					m_selectedEvent = -1;
 				}
 			}
 		}

@@ -52,7 +52,7 @@ namespace Dravatia.Blocks
                     } else {
                         m_formed [i].SetFilled (true, item.Sprite, i == 0 && item.HasCrown);
                         var lines = GetPossibleLines (x => !x.IsAvailable);
-                        if (lines.Count > 0) {
+                        if (lines.Count > 0 && i == m_formed.Count - 1) {
                             int idx = 0;
                             foreach (var line in lines) {
                                 if (0 == idx) {

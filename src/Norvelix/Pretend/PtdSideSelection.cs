@@ -1,4 +1,5 @@
 using UnityEngine;
+using Norvelix.Core;
 using Norvelix.Pretend;
 using Norvelix.UI;
 

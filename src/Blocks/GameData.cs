@@ -1,0 +1,7 @@
+namespace Dravatia.Blocks
+{
+    public class GameData
+    {
+        public int high;
+    }
+}

@@ -1,0 +1,5 @@
+namespace Norvelix.Pretend {
+	public interface IGameController {
+		void BroadcastEvent(BaseSenderEv ev);
+	}
+}

@@ -1,0 +1,5 @@
+namespace Norvelix.Pretend {
+	public interface IUpdateableComponent {
+		void UpdateComponent(float dt);
+	}
+}

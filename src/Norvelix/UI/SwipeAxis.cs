@@ -1,0 +1,3 @@
+namespace Norvelix.UI {
+	public enum SwipeAxis { Horizontal, Vertical }
+}
