@@ -55,6 +55,8 @@ namespace Example {
 				output.WriteLine("no object " + to);
 				return;
 			}
+			HashSet<GameObject> before = new HashSet<GameObject>(), shown = new HashSet<GameObject>();
+			Active(Host.Roots, before);
 			Vector2 finger = start;
 			EventSystem.PointerDown(finger);
 			int steps = 0;
@@ -62,6 +64,11 @@ namespace Example {
 				finger += off.magnitude > 20 ? off * (20 / off.magnitude) : off;
 				EventSystem.PointerMove(finger);
 				Host.Frame(1f / 30);
+			}
+			Active(Host.Roots, shown);
+			shown.ExceptWith(before);
+			if (shown.Count > 0) {
+				output.WriteLine("shown while dragging: " + string.Join(", ", shown.Select(PathOf)));
 			}
 			EventSystem.PointerUp(finger);
 			output.WriteLine($"drag {path} from {P(start)} to {P(target)}: {steps} steps, now at {P(t.position)}");
@@ -99,6 +106,17 @@ namespace Example {
 				Show(Children(g), path + "/");
 			}
 		}
+
+		static void Active(IEnumerable<GameObject> list, HashSet<GameObject> set) {
+			foreach (GameObject g in list) {
+				if (g.activeInHierarchy) {
+					set.Add(g);
+					Active(Children(g), set);
+				}
+			}
+		}
+
+		static string PathOf(GameObject g) => (g.transform.parent == null ? "" : PathOf(g.transform.parent.gameObject) + "/") + Segment(g);
 
 		static List<GameObject> Children(GameObject g) {
 			List<GameObject> list = new List<GameObject>();

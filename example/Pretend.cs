@@ -16,7 +16,7 @@ namespace Example {
 		public static PtdGameController Setup(GameObject canvas, string bgm) {
 			PtdGameController controller = canvas.AddComponent<PtdGameController>();
 			controller.m_bgm = bgm;
-			Kit.Obj("Events", canvas.transform).AddComponent<EventPrinter>();
+			Kit.Obj("Events", canvas.transform, 0, 0, 0, 0).AddComponent<EventPrinter>();
 			Kit.Txt("Sounds", canvas.transform, 0, ((RectTransform)canvas.transform).sizeDelta.y / 2 - 20).gameObject.AddComponent<SoundList>();
 			Kit.Starter(canvas, controller);
 			return controller;

@@ -48,6 +48,7 @@ namespace UnityEngine {
 			Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
 			GameObject src = (original as GameObject) ?? ((Component)(Object)original).gameObject;
 			GameObject copy = CloneTree(src, null, map);
+			copy.name += "(Clone)";
 			foreach (KeyValuePair<object, object> p in map) {
 				if (p.Key is Behaviour b) {
 					((Behaviour)p.Value).enabled = b.enabled;
@@ -90,7 +91,7 @@ namespace UnityEngine {
 			for (Type t = src.GetType(); t != typeof(object) && t != typeof(MonoBehaviour); t = t.BaseType) {
 				bool stub = t.Assembly == typeof(Object).Assembly;
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
-					if ((stub || (f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsDefined(typeof(NonSerializedAttribute)) && !f.IsInitOnly && !f.Name.Contains('<'))
+					if ((stub || (f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsInitOnly && !f.Name.Contains('<')) && !f.IsDefined(typeof(NonSerializedAttribute))
 						&& Copy(f.GetValue(src), map, out object v)) {
 						f.SetValue(dst, v);
 					}

@@ -9,7 +9,7 @@ namespace UnityEngine.Events {
 
 	[Serializable]
 	public class UnityEvent {
-		List<UnityAction> m_listeners = new List<UnityAction>();
+		[NonSerialized] List<UnityAction> m_listeners = new List<UnityAction>();
 
 		public void AddListener(UnityAction call) => m_listeners.Add(call);
 		public void RemoveAllListeners() => m_listeners.Clear();
@@ -23,7 +23,7 @@ namespace UnityEngine.Events {
 
 	[Serializable]
 	public class UnityEvent<T0> {
-		List<UnityAction<T0>> m_listeners = new List<UnityAction<T0>>();
+		[NonSerialized] List<UnityAction<T0>> m_listeners = new List<UnityAction<T0>>();
 
 		public void AddListener(UnityAction<T0> call) => m_listeners.Add(call);
 		public void RemoveAllListeners() => m_listeners.Clear();

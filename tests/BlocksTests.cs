@@ -12,13 +12,18 @@ using Example;
 using Xunit;
 
 namespace Tests {
-	public class BlocksTests {
+	public class BlocksTests : IDisposable {
 		private readonly StringWriter m_out = new StringWriter();
 		private readonly Commands m_commands;
+		private readonly string m_dir = Directory.CreateTempSubdirectory().FullName;
 
 		public BlocksTests() {
 			m_commands = new Commands(m_out);
-			Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
+			Application.persistentDataPath = m_dir;
+		}
+
+		public void Dispose() {
+			Directory.Delete(m_dir, true);
 		}
 
 		private void Run(params string[] lines) {
@@ -47,11 +52,11 @@ namespace Tests {
 		private static string CellPath(int r, int c) => $"Canvas/Grid/Grid_{r}_{c}";
 		private static bool Filled(int r, int c) => Shown(CellPath(r, c) + "/Filled");
 
-		private static void Fill(Func<int, int, bool> filled, bool crownAt70 = false) {
+		private static void Fill(Func<int, int, bool> filled, bool crownOn7_0 = false) {
 			for (int r = 0; r < Constants.GridSize; r++) {
 				for (int c = 0; c < Constants.GridSize; c++) {
 					if (filled(r, c)) {
-						Obj(CellPath(r, c)).GetComponent<BlocksGridItem>().SetFilled(true, null, crownAt70 && r == 7 && c == 0);
+						Obj(CellPath(r, c)).GetComponent<BlocksGridItem>().SetFilled(true, null, crownOn7_0 && r == 7 && c == 0);
 					}
 				}
 			}

@@ -3,8 +3,8 @@ using UnityEngine;
 namespace Norvelix.UI {
 	// Scrolls an area along one axis between limits (min, max); after release it glides to a stop.
 	public class CScrollable {
-		private const float k_keptPerSecond = 0.05f;
-		private const float k_minSpeed = 5f;
+		private const float m_keptPerSecond = 0.05f;
+		private const float m_minSpeed = 5f;
 
 		private RectTransform m_area;
 		private int m_axis;
@@ -43,11 +43,11 @@ namespace Norvelix.UI {
 				}
 				return;
 			}
-			if (Mathf.Abs(m_speed) < k_minSpeed || Move(m_speed * dt) == 0) {
+			if (Mathf.Abs(m_speed) < m_minSpeed || Move(m_speed * dt) == 0) {
 				m_speed = 0;
 				return;
 			}
-			m_speed *= Mathf.Pow(k_keptPerSecond, dt);
+			m_speed *= Mathf.Pow(m_keptPerSecond, dt);
 		}
 
 		private float Move(float distance) {
