@@ -91,7 +91,7 @@ namespace Example {
 				string path = prefix + Segment(g);
 				RectTransform rt = (RectTransform)g.transform;
 				string s = $"{path} {P(rt.position)} {N(rt.sizeDelta.x)}x{N(rt.sizeDelta.y)}";
-				if (rt.lossyScale.x != 1 || rt.lossyScale.y != 1) {
+				if (N(rt.lossyScale.x) != "1" || N(rt.lossyScale.y) != "1") {
 					s += $" scale {N(rt.lossyScale.x)},{N(rt.lossyScale.y)}";
 				}
 				Text txt = g.GetComponent<Text>();

@@ -55,7 +55,7 @@ namespace Example {
 		}
 
 		public static MinigamePanel Panel(Transform canvas) {
-			MinigamePanel panel = Img("Panel", canvas, 0, 0, Width, Height).gameObject.AddComponent<MinigamePanel>();
+			MinigamePanel panel = Img("Panel", canvas, 0, 0, Width, Height, Sprite("panel", Width, Height)).gameObject.AddComponent<MinigamePanel>();
 			panel.m_scoreText = Txt("Score", panel.transform, 0, 0);
 			panel.gameObject.SetActive(false);
 			return panel;

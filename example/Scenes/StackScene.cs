@@ -27,7 +27,7 @@ namespace Example {
 			ctl.m_timerText = Txt("Timer", game, 260, 520, "60");
 
 			// Block 0 (the template) is the tower's base; it stays outside Game, whose chainer would otherwise play its tw_moveup too.
-			ctl.m_blockStackArea = (RectTransform)Obj("StackArea", game, 0, 0, Width, Height).transform;
+			ctl.m_blockStackArea = (RectTransform)Obj("StackArea", canvas, 0, 0, Width, Height).transform;
 			Block block = Obj("Block", ctl.m_blockStackArea, 0, 0, BlockW, BlockH).AddComponent<Block>();
 			MoveUp(block.gameObject);
 			block.m_content = Img("Content", block.transform, 0, 0, BlockW, BlockH);
