@@ -69,6 +69,8 @@ namespace Tests {
 
 		private static string PathOf(BlocksSelectItem item) => "Canvas/Selection/Active/Item#" + (Actives().IndexOf(item) + 1);
 
+		private static Vector2[] Cells(BlocksSelectItem item) => Enumerable.Range(0, item.m_parentImages.childCount).Select(i => (Vector2)item.m_parentImages.GetChild(i).position).ToArray();
+
 		private static bool Red(BlocksSelectItem item) => item.SelectsData.Color == GridColor.Red;
 
 		// Deals new pieces (as the bomb does) until `pick` finds the one the test needs.
@@ -156,12 +158,12 @@ namespace Tests {
 			Start();
 			BlocksSelectItem item = Deal(a => a.FirstOrDefault(x => x.SelectsData.Selects.Length > 1));
 			Select.OnAddCrown();
-			Vector2 cell = item.FirstChildRectTransform.position;
+			Vector2[] cells = Cells(item);
 			Run("tap Canvas/Rotator");
 			Assert.Equal("0", Txt("Canvas/Rotator/Count"));
 			Run($"tap {PathOf(item)}", "wait 0.5");
 			Assert.Equal(1, item.RotationIndex);
-			Assert.NotEqual(cell, (Vector2)item.FirstChildRectTransform.position);
+			Assert.NotEqual(cells, Cells(item));
 		}
 
 		[Fact]
