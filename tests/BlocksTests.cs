@@ -139,6 +139,17 @@ namespace Tests {
 		}
 
 		[Fact]
+		public void ALineScoresOnce_WhicheverCellOfThePieceCompletesIt() {
+			Start();
+			Fill((r, c) => r == 5 && c > 0);
+			BlocksSelectItem bar = Deal(a => a.FirstOrDefault(x => x.SelectsData.Color == GridColor.Yellow));
+			Run($"drag {PathOf(bar)} {CellPath(6, 0)}", "wait 1");
+			Assert.True(Filled(6, 0) && Filled(7, 0));
+			Assert.False(Filled(5, 0));
+			Assert.Equal("13", Txt("Canvas/Score"));
+		}
+
+		[Fact]
 		public void CrownOnAClearedCell_FliesToTheRotator_AndAddsARotation() {
 			Start();
 			Fill((r, c) => r == 7 && c < 7, true);
