@@ -42,6 +42,20 @@ namespace Example {
 			return tween;
 		}
 
+		public static TweenScale Scale(GameObject go, string id, float duration, Vector2 from, Vector2 to, bool loop = false) {
+			TweenScale t = Tween<TweenScale>(go, id, duration, 0, loop);
+			t.m_from = from;
+			t.m_to = to;
+			return t;
+		}
+
+		public static TweenFade Fade(GameObject go, string id, float duration, float from, float to) {
+			TweenFade t = Tween<TweenFade>(go, id, duration);
+			t.m_from = from;
+			t.m_to = to;
+			return t;
+		}
+
 		public static RectTransform Canvas(float w, float h) {
 			return (RectTransform)Obj("Canvas", null, 0, 0, w, h).transform;
 		}

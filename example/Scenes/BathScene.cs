@@ -76,8 +76,7 @@ namespace Example {
 
 			// the duck: its reset tween plays at start and on ev_reset_duck, which also stops its quack
 			Image duck = Img("Duck", canvas, -400, -150, 100, 100);
-			var reset = Tween<TweenScale>(duck.gameObject, "tw_reset", 1f);
-			reset.m_from = new Vector2(1.5f, 1.5f);
+			Scale(duck.gameObject, "tw_reset", 1f, new Vector2(1.5f, 1.5f), Vector2.one);
 			var tweens = duck.gameObject.AddComponent<TweensController>();
 			tweens.m_tweenReset = "tw_reset";
 			tweens.m_tweensStopEvs = new[] { new TweensController.TweensStopEvent {

@@ -60,17 +60,5 @@ namespace Example {
 			panel.gameObject.SetActive(false);
 			return panel;
 		}
-
-		public static void Scale(GameObject go, string id, float duration, Vector2 from, Vector2 to, bool loop = false) {
-			TweenScale t = Tween<TweenScale>(go, id, duration, 0, loop);
-			t.m_from = from;
-			t.m_to = to;
-		}
-
-		static void Fade(GameObject go, string id, float duration, float from, float to) {
-			TweenFade t = Tween<TweenFade>(go, id, duration);
-			t.m_from = from;
-			t.m_to = to;
-		}
 	}
 }

@@ -44,9 +44,7 @@ namespace Example {
 			gridItem.m_imgCrown = Img("Crown", cell.transform, 0, 0, 30, 30, crown);
 			gridItem.m_imgAnim = Hidden(Img("Anim", cell.transform, 0, 0, 60, 60));
 			gridItem.m_animOnScored = game.m_pieces.Select(p => new AnimData { m_id = p.Color.ToString(), m_frames = new[] { p.Sprite } }).ToArray();
-			var fade = Tween<TweenFade>(gridItem.m_imgFilled.gameObject, "scored", 0.3f);
-			fade.m_from = 1;
-			fade.m_to = 0;
+			Fade(gridItem.m_imgFilled.gameObject, "scored", 0.3f, 1, 0);
 			Tween<TweenRotation>(gridItem.m_imgFilled.gameObject, "scored", 0.3f).m_to = 90;
 			grid.m_prefabItem = cell;
 
@@ -68,16 +66,12 @@ namespace Example {
 			var rot = select.m_rotator = rotator.gameObject.AddComponent<BlocksSelectRotator>();
 			rot.m_imgGauge = Img("Gauge", rotator.transform, 0, 0, 80, 80);
 			rot.m_txtCount = Txt("Count", rotator.transform, 30, -30);
-			var scale = rot.m_tweenScale = Tween<TweenScale>(rotator.gameObject, "scale", 0.3f);
-			scale.m_from = Vector2.one * 1.3f;
-			scale.m_to = Vector2.one;
+			rot.m_tweenScale = Scale(rotator.gameObject, "scale", 0.3f, Vector2.one * 1.3f, Vector2.one);
 
 			game.m_grid = grid;
 			game.m_selection = select;
 			game.m_txtLineCompleteScore = Txt("LineScore", canvas, 0, 0);
-			var lineFade = game.m_tweenTxtLineComplete = Tween<TweenFade>(game.m_txtLineCompleteScore.gameObject, "linescore", 1f);
-			lineFade.m_from = 1;
-			lineFade.m_to = 0;
+			game.m_tweenTxtLineComplete = Fade(game.m_txtLineCompleteScore.gameObject, "linescore", 1f, 1, 0);
 
 			// crowns fly in the grid's frame (the grid is at the canvas centre) to the rotator
 			Image crownAnim = Img("CrownAnim", canvas, 0, 0, 40, 40, crown);

@@ -20,7 +20,7 @@ namespace Example {
 
 			BlockMachine machine = Obj("Machine", game, 0, 420, 200, 100).AddComponent<BlockMachine>();
 			GameObject claw = Img("Claw", machine.transform, 0, 0, 200, 100, Sprite("machine", 200, 100)).gameObject;
-			BirdScene.Scale(claw, "tw_release", 0.4f, new Vector2(1.3f, 1), Vector2.one);
+			Scale(claw, "tw_release", 0.4f, new Vector2(1.3f, 1), Vector2.one);
 			machine.m_blockPlace = (RectTransform)Obj("BlockPlace", machine.transform, 0, -110, BlockW, BlockH).transform;
 			ctl.m_machine = machine;
 			ctl.m_scoreText = Txt("Score", game, 0, 520, "0");
@@ -34,11 +34,11 @@ namespace Example {
 			foreach (string c in new[] { "red", "blue", "green", "yellow" }) {
 				block.m_sprite.Add(Sprite("block_" + c, BlockW, BlockH));
 			}
-			BirdScene.Scale(block.m_content.gameObject, "tw_squeeze", 0.3f, new Vector2(1.2f, 0.8f), Vector2.one);
+			Scale(block.m_content.gameObject, "tw_squeeze", 0.3f, new Vector2(1.2f, 0.8f), Vector2.one);
 			BlockFaceController face = Obj("Face", block.m_content.transform, 0, 0, BlockW, BlockH).AddComponent<BlockFaceController>();
 			for (int i = 0; i < 6; i++) {
 				GameObject f = Img("Face" + i, face.transform, 0, 0, 80, 50, Sprite("face" + i, 80, 50)).gameObject;
-				BirdScene.Scale(f, "tw_face" + i, 1.5f, new Vector2(0.6f, 0.6f), Vector2.one);
+				Scale(f, "tw_face" + i, 1.5f, new Vector2(0.6f, 0.6f), Vector2.one);
 				f.SetActive(false);
 				face.m_faces.Add(f);
 			}
