@@ -47,7 +47,7 @@ namespace Example {
 			cart.m_onStaySceneEv = new BaseSenderEv("Cart", "ev_stay");
 
 			// the cash register: keys 1-9 in three rows, 0 and Submit below; it closes when the time is up
-			Image desk = Img("Register", shop.transform, 400, 0, 330, 460);
+			Image desk = Img("Register", shop.transform, 250, 0, 330, 460);
 			var register = desk.gameObject.AddComponent<ShopCashRegisterController>();
 			register.m_textInput = Txt("Input", desk.transform, 0, 190);
 			register.m_textTotal = Txt("Total", desk.transform, 0, 150);
