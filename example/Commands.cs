@@ -17,8 +17,7 @@ namespace Example {
 				return;
 			}
 			GameObject go = a.Length > 1 && (a[0] == "tap" || a[0] == "drag") ? Find(a[1]) : null;
-			if (a[0] == "wait" && a.Length == 2) {
-				float s = Num(a[1]);
+			if (a[0] == "wait" && a.Length == 2 && Num(a[1], out float s)) {
 				Host.Run(s);
 				output.WriteLine($"wait {N(s)}s, time {N(Time.time)}s");
 			} else if (a[0] == "tap" && go != null) {
@@ -47,8 +46,8 @@ namespace Example {
 		void Drag(string path, Transform t, string to) {
 			Vector2 start = t.position, target;
 			string[] d = to.Split(',');
-			if (d.Length == 2 && float.TryParse(d[0], NumberStyles.Float, CultureInfo.InvariantCulture, out float dx)) {
-				target = start + new Vector2(dx, Num(d[1]));
+			if (d.Length == 2 && Num(d[0], out float dx) && Num(d[1], out float dy)) {
+				target = start + new Vector2(dx, dy);
 			} else if (Find(to) != null) {
 				target = Find(to).transform.position;
 			} else {
@@ -142,6 +141,7 @@ namespace Example {
 			foreach (string seg in path.Split('/')) {
 				int h = seg.LastIndexOf('#'), n = 1;
 				string name = h > 0 && int.TryParse(seg.Substring(h + 1), out n) ? seg.Substring(0, h) : seg;
+				n = name == seg ? 1 : n;
 				List<GameObject> same = Children(cur).FindAll(g => g.name == name);
 				if (n < 1 || n > same.Count) {
 					return null;
@@ -151,7 +151,7 @@ namespace Example {
 			return cur;
 		}
 
-		static float Num(string s) => float.Parse(s, CultureInfo.InvariantCulture);
+		static bool Num(string s, out float f) => float.TryParse(s, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out f);
 		static string N(float f) => f.ToString("0.##", CultureInfo.InvariantCulture);
 		static string P(Vector2 p) => $"({N(p.x)},{N(p.y)})";
 	}

@@ -6,6 +6,7 @@ using UnityEngine.UI;
 using Norvelix;
 using Norvelix.Modular;
 using Dravatia.Pretend;
+using Dravatia.BabyCareDay;
 using Example;
 using Xunit;
 
@@ -102,6 +103,12 @@ namespace Tests {
 			Vector2 off = Rect("Canvas/Screen/Shop/Customer").Pos() - new Vector2(-150, -120);
 			Assert.InRange(Mathf.Abs(off.x), 1, 59);
 			Assert.InRange(Mathf.Abs(off.y), 1, 19);
+			// a range of zero keeps that axis on the target; a mistyped wait is reported and the host goes on
+			Commands.Find("Canvas/Screen/Shop/Customer").GetComponent<ShopMoveToRange>().m_moveToRangeEvs[0].m_range.y = 0;
+			Run("send Hand ev_walk", "wait 1s", "wait 1.1");
+			Assert.Contains("unknown command: wait 1s", m_out.ToString());
+			Assert.Contains("event Customer ev_walked", Events());
+			Assert.Equal(-120, Rect("Canvas/Screen/Shop/Customer").Pos().y, 2);
 		}
 
 		[Fact]

@@ -30,6 +30,7 @@ namespace Dravatia.BabyCareDay
 		private float m_targetMove;
 		private bool m_decidedCanvasSize;
 		private int m_selectedEvent;
+		private bool m_isStartMove;
 
 		public override void InitComponent(Norvelix.Core.ISceneStarter sceneStarter, IGameController gameController)
 		{
@@ -39,6 +40,7 @@ namespace Dravatia.BabyCareDay
 			m_selectedEvent = -1;
 			if (m_moveOnStart) {
 				m_selectedEvent = 0;}
+			m_isStartMove = m_moveOnStart;
 			m_decidedCanvasSize = false;
 		}
 
@@ -50,6 +52,7 @@ namespace Dravatia.BabyCareDay
 				for (int i = 0; i < m_moveToAnchoredTargetEvs.Length; i++) {
 					if (m_moveToAnchoredTargetEvs [i].Matches (ev, scope)) {
 						m_selectedEvent = i;
+						m_isStartMove = false;
 						return true;
 					}
 				}
@@ -82,7 +85,7 @@ namespace Dravatia.BabyCareDay
 
 		private void GenerateMoveDoneEvent()
 		{
-			if (m_moveOnStart) {
+			if (m_isStartMove) {
 				var moveDoneEv = new BaseSenderEv ("ev_move_done");
 				moveDoneEv.m_senderId = gameObject.name;
 				BroadcastEvent (moveDoneEv);

@@ -78,7 +78,8 @@ namespace Dravatia.BabyCareDay
 
 		private float SetTarget(float pos, float range)
 		{
-			float targetRange = m_rand.Next (1, (int)(Norvelix.MathExtensions.Round (range)));
+			int maxRange = (int)(Norvelix.MathExtensions.Round (range));
+			float targetRange = maxRange < 1 ? 0 : m_rand.Next (1, maxRange);
 			if (m_rand.Next (1, 3) == 2) {
 				targetRange = -targetRange;
 			}

@@ -145,7 +145,6 @@ namespace Dravatia.BabyCareDay.BirdMiniGame
 		private void GotPoint()
 		{
 			m_tweener.PlayExistingTween(new string[] { m_tweenPoint }, () => {
-				m_isBlinking = false;
 			});
 		}
 	}
