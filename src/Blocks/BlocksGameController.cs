@@ -158,7 +158,6 @@ namespace Dravatia.Blocks
             m_sfxManager = sceneStarter.Engine.GetSystem<AudioSystem> ().GetManager<SfxManager> ();
             m_screenManager = sceneStarter.GetController<CScreenManager> ();
 
-			m_persisters = sceneStarter.Engine.GetSystem<GamePersisters> ();
             m_persisters = sceneStarter.Engine.GetSystem<GamePersisters> ();
             m_persister = m_persisters.GetPersister<BlocksPersister> ();
 
@@ -176,7 +175,7 @@ namespace Dravatia.Blocks
             for (int i = 0; i < m_crownAnims.Length; i++) {
                 BlocksCrownAnim item = i == 0 ? m_templateCrownAnim : null;
                 if (null == item) {
-                    GameObject obj = Instantiate (m_templateCrownAnim.gameObject) as GameObject;
+                    GameObject obj = Instantiate (m_templateCrownAnim.gameObject);
                     obj.transform.SetParent (m_templateCrownAnim.transform.parent, false);
                     item = obj.GetComponent<BlocksCrownAnim> ();
                 }

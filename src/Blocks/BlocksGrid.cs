@@ -13,7 +13,7 @@ namespace Dravatia.Blocks
         BlocksGameController m_controller;
         RectTransform m_rectTransform;
         List<BlocksGridItem> m_formed;
-        BlocksGridItem[,] m_jaggedGrids;
+        BlocksGridItem[,] m_gridMatrix;
 
         public GameObject m_prefabItem;
 
@@ -62,7 +62,7 @@ namespace Dravatia.Blocks
                                 idx += 1;
                             }
 
-							m_controller.OnScored (Constants.GridLineScore * ((lines.Count + lines.Count / 8) / 8), pos);
+							m_controller.OnScored (Constants.GridLineScore * ((lines.Count + lines.Count / Constants.GridSize) / Constants.GridSize), pos);
                         }
                     }
                 }
@@ -121,7 +121,7 @@ namespace Dravatia.Blocks
             m_controller = controller;
 
             m_rectTransform = GetComponent<RectTransform>();
-            m_jaggedGrids = new BlocksGridItem[Constants.GridSize, Constants.GridSize];
+            m_gridMatrix = new BlocksGridItem[Constants.GridSize, Constants.GridSize];
 
             float size = Constants.GridCellSize;
             // pos plus center indent
@@ -136,7 +136,7 @@ namespace Dravatia.Blocks
                     if (r == 0 && c == 0)
                         obj = m_prefabItem;
                     else {
-                        obj = Instantiate (m_prefabItem) as GameObject;
+                        obj = Instantiate (m_prefabItem);
                         obj.transform.SetParent (m_prefabItem.transform.parent, false);
                     }
 
@@ -144,7 +144,7 @@ namespace Dravatia.Blocks
                     item.InitGridItem (m_controller, r, c, pos);
 
                     m_grids.Add (item);
-                    m_jaggedGrids [r, c] = item;
+                    m_gridMatrix [r, c] = item;
 
                     pos.x += size;
                 }
@@ -169,12 +169,12 @@ namespace Dravatia.Blocks
                 HashSet<BlocksGridItem> rows = new HashSet<BlocksGridItem>();
                 HashSet<BlocksGridItem> cols = new HashSet<BlocksGridItem>();
                 for (int j = 0; j < Constants.GridSize; j++) {
-                    if (predicate(m_jaggedGrids [i, j])) {
-                        rows.Add (m_jaggedGrids [i, j]);
+                    if (predicate(m_gridMatrix [i, j])) {
+                        rows.Add (m_gridMatrix [i, j]);
                     }
 
-                    if (predicate(m_jaggedGrids [j, i])) {
-                        cols.Add(m_jaggedGrids[j, i]);
+                    if (predicate(m_gridMatrix [j, i])) {
+                        cols.Add(m_gridMatrix[j, i]);
                     }
                 }
 
@@ -199,14 +199,14 @@ namespace Dravatia.Blocks
             Clear ();
 
             Vector3 curPos = rectTransform.position;
-            var distanceds = m_grids.FindAll (x => Vector2.Distance (x.RectTransform.position, curPos) < 100f);
-            if (distanceds.Count > 0) {
+            var nearby = m_grids.FindAll (x => Vector2.Distance (x.RectTransform.position, curPos) < 100f);
+            if (nearby.Count > 0) {
                 // cur pos
-                var point = distanceds [0];
-                for (int i = 0; i < distanceds.Count; i++) {
-                    if (Vector2.Distance (curPos, distanceds [i].RectTransform.position) < 
+                var point = nearby [0];
+                for (int i = 0; i < nearby.Count; i++) {
+                    if (Vector2.Distance (curPos, nearby [i].RectTransform.position) < 
                         Vector2.Distance (curPos, point.RectTransform.position)) {
-                        point = distanceds [i];
+                        point = nearby [i];
                     }
                 }
 

@@ -30,13 +30,13 @@ namespace Dravatia.Blocks
         private Vector2                     m_posInit                   = Vector2.zero;
         private CLerp                       m_lerper                    = null;
 
-        private int                         m_cur                       = 0;
+        private int                         m_rotationIdx               = 0;
         private bool                        m_isDragging                = false;
         private bool                        m_isTapping                 = false;
         private bool                        m_canPlaceOnGrid            = false;
         private bool                        m_canHaveCrown              = false;
 
-        private const float                 m_aCell                     = 50.0f;
+        private const float                 m_cellSize                  = 50.0f;
         private const float                 m_minDistanceToDrag         = 100.0f;
 
         public RectTransform RectTransform
@@ -63,7 +63,7 @@ namespace Dravatia.Blocks
         {
             get
             {
-                return SelectsData.Selects[m_cur].Cells;
+                return SelectsData.Selects[m_rotationIdx].Cells;
             }
         }
 
@@ -79,7 +79,7 @@ namespace Dravatia.Blocks
         {
             get
             {
-                return m_cur;
+                return m_rotationIdx;
             }
         }
 
@@ -125,7 +125,7 @@ namespace Dravatia.Blocks
             {
                 m_images[i].sprite = Sprite;
             }
-            m_cur = rotationIdx;
+            m_rotationIdx = rotationIdx;
             Rotate (true);
         }
 
@@ -134,21 +134,21 @@ namespace Dravatia.Blocks
             if (!IsRotatable && !force) return;
             if (!force)
             {
-                m_cur++;
-                if (m_cur >= SelectsData.Selects.Length)
+                m_rotationIdx++;
+                if (m_rotationIdx >= SelectsData.Selects.Length)
                 {
-                    m_cur = 0;
+                    m_rotationIdx               = 0;
                 }
                 m_sfxManager.PlaySound (Constants.SfxBlockRotate);
             }
 
             Vector2 orgPos          = new Vector2(-RectTransform.Width()/2f, RectTransform.Height()/2f);
-            orgPos.x                += (m_aCell/2f);
-            orgPos.y                -= (m_aCell/2f);
+            orgPos.x                += (m_cellSize/2f);
+            orgPos.y                -= (m_cellSize/2f);
             for (int i = 0; i < CurrentGridData.Length; i++)
             {
-                Vector2 posImg      = new Vector2(orgPos.x + m_aCell*(CurrentGridData[i].C + SelectsData.Selects[m_cur].Offset.x),
-                                                  orgPos.y - m_aCell*(CurrentGridData[i].R + SelectsData.Selects[m_cur].Offset.y));
+                Vector2 posImg      = new Vector2(orgPos.x + m_cellSize*(CurrentGridData[i].C + SelectsData.Selects[m_rotationIdx].Offset.x),
+                                                  orgPos.y - m_cellSize*(CurrentGridData[i].R + SelectsData.Selects[m_rotationIdx].Offset.y));
                 if (force)
                 {
                     m_images[i].rectTransform.SetPos (posImg);
@@ -181,7 +181,7 @@ namespace Dravatia.Blocks
             for (int i = 0; i < data.GetMaxCount(); i++)
             {
                 var image = m_parentImages.gameObject.AddChildComponent<Image>("Cell" + i);
-                image.rectTransform.SetSize(Vector2.one*m_aCell);
+                image.rectTransform.SetSize(Vector2.one*m_cellSize);
                 m_images.Add(image);
             }
             m_canHaveCrown = null != crown;
