@@ -33,7 +33,7 @@ namespace Dravatia.BabyCareDay{
 				}
 				else
 				{
-					clone = (GameObject)GameObject.Instantiate(m_template.gameObject);
+					clone = GameObject.Instantiate(m_template);
 				}
 				clone.name = "bdsoap" + i.ToString();
 				clone.transform.SetParent(transform, false);

@@ -72,7 +72,7 @@ namespace Dravatia.BabyCareDay{
 		public void Reset()
 		{
 			int w = Mathf.RoundToInt(m_area.Width() * 0.5f);
-			float x = (float)m_rand.Next(0, w);
+			float x = m_rand.Next(0, w);
 			if (m_rand.Next(1, 3) == 1)
 			{
 				m_rectTransform.SetX(-x);

@@ -58,18 +58,18 @@ namespace Dravatia.BabyCareDay
 		public void Reset()
 		{
 			int width = Mathf.RoundToInt (m_area.Width()*.5f);
-			float posX = (float)m_rand.Next (0, width);
+			float posX = m_rand.Next (0, width);
 			if(m_rand.Next(1,3) == 1){
 				m_rectTransform.SetX (-posX);
 			}else{
 				m_rectTransform.SetX (posX);
 			}
 
-			float posY = (float)m_rand.Next (30, Mathf.RoundToInt(m_area.Height()));
+			float posY = m_rand.Next (30, Mathf.RoundToInt(m_area.Height()));
 			int height = Mathf.RoundToInt (m_area.Height ()*.5f);
 			m_rectTransform.SetY (height + posY);
-			m_speed = (float)m_rand.Next (70, 400);
-			m_speedR = (float)m_rand.Next (100, 200);
+			m_speed = m_rand.Next (70, 400);
+			m_speedR = m_rand.Next (100, 200);
 			if(m_rand.Next(1,3) == 1){
 				m_speedR = -m_speedR;
 			}
@@ -79,8 +79,8 @@ namespace Dravatia.BabyCareDay
 
 		private void SetXTargetAndSpeed()
 		{
-			m_targetX = (float)m_rand.Next (300, 600);
-			m_speedX = (float)m_rand.Next (20, 50);
+			m_targetX = m_rand.Next (300, 600);
+			m_speedX = m_rand.Next (20, 50);
 			if(m_rand.Next(1,3) == 1){
 				m_targetX = -m_targetX;
 				m_speedX = -m_speedX;

@@ -30,7 +30,7 @@ namespace Dravatia.BabyCareDay
 				if(i == 0){
 					GO = m_template;
 				}else{
-					GO = GameObject.Instantiate(m_template.gameObject);
+					GO = GameObject.Instantiate(m_template);
 				}
 
 				GO.name = "confetti" + i;

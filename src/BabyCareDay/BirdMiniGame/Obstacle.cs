@@ -29,8 +29,8 @@ namespace Dravatia.BabyCareDay.BirdMiniGame{
 			m_tweener.Add(gameObject, true);
 
 			m_rectTransform = GetComponent<RectTransform>();
-			m_rectTransform.SetWidth(((Component)m_image).GetComponent<RectTransform>().Width());
-			m_rectTransform.SetHeight(((Component)m_image).GetComponent<RectTransform>().Height());
+			m_rectTransform.SetWidth(m_image.GetComponent<RectTransform>().Width());
+			m_rectTransform.SetHeight(m_image.GetComponent<RectTransform>().Height());
 
 			Reset();
 		}
@@ -51,7 +51,7 @@ namespace Dravatia.BabyCareDay.BirdMiniGame{
 			m_image.sprite = sprite;
 			m_image.SetNativeSize();
 
-			RectTransform imageRect = ((Component)m_image).GetComponent<RectTransform>();
+			RectTransform imageRect = m_image.GetComponent<RectTransform>();
 			imageRect.SetWidth(imageRect.Width() * 0.5f);
 			imageRect.SetHeight(imageRect.Height() * 0.5f);
 			m_rectTransform.SetWidth(imageRect.Width());

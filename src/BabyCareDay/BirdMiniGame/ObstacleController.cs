@@ -49,9 +49,9 @@ namespace Dravatia.BabyCareDay.BirdMiniGame{
 				}
 				else
 				{
-					obstacle = ((Component)GameObject.Instantiate(m_obstacleTemplate)).GetComponent<Obstacle>();
-					((Component)obstacle).gameObject.name = "Obstacle" + i.ToString();
-					((Component)obstacle).transform.SetParent(transform, false);
+					obstacle = GameObject.Instantiate(m_obstacleTemplate);
+					obstacle.gameObject.name = "Obstacle" + i.ToString();
+					obstacle.transform.SetParent(transform, false);
 				}
 				obstacle.InitObstacle(this, i);
 				m_obstacles.Add(obstacle);

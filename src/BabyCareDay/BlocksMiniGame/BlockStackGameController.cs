@@ -96,7 +96,7 @@ namespace Dravatia.BabyCareDay.BlocksMiniGame {
 					block = m_blockTemplate;
 				}
 				else {
-					block = (Instantiate(m_blockTemplate) as Block).GetComponent<Block>();
+					block = Instantiate(m_blockTemplate);
 					block.gameObject.name = "Block" + i.ToString();
 					block.transform.SetParent(transform, false);
 				}
@@ -132,8 +132,8 @@ namespace Dravatia.BabyCareDay.BlocksMiniGame {
 			}
 
 			if (m_canvasWidth <= -1.0f) {
-				m_canvasWidth = m_rectTransform.GetComponent<RectTransform>().Width();
-				m_canvasHeight = m_rectTransform.GetComponent<RectTransform>().Height();
+				m_canvasWidth = m_rectTransform.Width();
+				m_canvasHeight = m_rectTransform.Height();
 				m_machine.InitMachineMaxMovement(m_canvasWidth);
 				AddBlockToMachine();
 			}
