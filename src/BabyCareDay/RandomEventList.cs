@@ -43,8 +43,7 @@ public class RandomEventList : PtdComponentActive
             {
                 if (m_onRandomEvs[i].Matches(ev, scope))
                 {
-                    int index = GetRandom (); 
-                    GenerateRandomEvent (index);
+                    GenerateRandomEvent (GetRandom ());
                     return true;
                 }
             }
@@ -66,8 +65,7 @@ public class RandomEventList : PtdComponentActive
         {
             return -1;
         }
-        int idx = m_rand.Next (0, m_eventList.Count);
-        return idx;
+        return m_rand.Next (0, m_eventList.Count);
     }
 
     private void GenerateRandomEvent(int index)
@@ -76,8 +74,7 @@ public class RandomEventList : PtdComponentActive
         {
             return;
         }
-        BaseSenderEv senderEv = m_eventList[index];
-        BroadcastEvent ( senderEv );
+        BroadcastEvent ( m_eventList[index] );
     }
 
     private void RemoveEvList(string removeEv)

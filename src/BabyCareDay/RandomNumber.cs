@@ -68,9 +68,7 @@ public class RandomNumber : PtdComponentActive {
 
     private int GetRandom(int min, int max)
     {
-        System.Random random    = MathExtensions.GetRandom();
-        int randomNumber        = random.Next(min, max + 1);
-        return randomNumber;
+        return MathExtensions.GetRandom().Next(min, max + 1);
     }
 
     private void GenerateRandomEvent (RandomNumberEvent ev, int number)

@@ -94,8 +94,7 @@ namespace Dravatia.BabyCareDay.BirdMiniGame{
 			m_appearY = canvasHeight * 0.5f;
 			for (int i = 0; i < m_colX.Count; i++)
 			{
-				Timer timer = null;
-				m_timerCol.Add(timer);
+				m_timerCol.Add(null);
 			}
 
 			for (int i = 0; i < m_obstacles.Count; i++)
@@ -132,11 +131,11 @@ namespace Dravatia.BabyCareDay.BirdMiniGame{
 			int type = 1;
 			if (rand <= 15)
 			{
-				type = 4;
+				type = m_obsTypePlane1;
 			}
 			else if (rand < 30)
 			{
-				type = 5;
+				type = m_obsTypePlane2;
 			}
 			else
 			{

@@ -65,10 +65,10 @@ namespace Dravatia.BabyCareDay.BlocksMiniGame {
 		public void SetFallFace() {
 			StopAll();
 
-			int tmp = m_rand.Next(1, 100);
+			int roll = m_rand.Next(1, 100);
 			int tgt = -1;
 
-			if (tmp <= 50) {
+			if (roll <= 50) {
 				tgt = m_faceWow;
 			}
 			else {
@@ -80,13 +80,13 @@ namespace Dravatia.BabyCareDay.BlocksMiniGame {
 		public void SetStackFace() {
 			StopAll();
 
-			int tmp = m_rand.Next(1, 100);
+			int roll = m_rand.Next(1, 100);
 			int tgt = -1;
 
-			if (tmp <= 30) {
+			if (roll <= 30) {
 				tgt = m_faceLaugh;
 			}
-			else if (tmp <= 60) {
+			else if (roll <= 60) {
 				tgt = m_faceSmile;
 			}
 			else {
@@ -98,13 +98,13 @@ namespace Dravatia.BabyCareDay.BlocksMiniGame {
 		public void SetBounceFace() {
 			StopAll();
 
-			int tmp = m_rand.Next(1, 100);
+			int roll = m_rand.Next(1, 100);
 			int tgt = -1;
 
-			if (tmp <= 50) {
+			if (roll <= 50) {
 				tgt = m_faceCrazy;
 			}
-			else if (tmp <= 90) {
+			else if (roll <= 90) {
 				tgt = m_faceMakeFun;
 			}
 			
@@ -112,19 +112,19 @@ namespace Dravatia.BabyCareDay.BlocksMiniGame {
 		}
 
 		public void SetNextIdleFace() {
-			int tmp = m_rand.Next(1, 100);
+			int roll = m_rand.Next(1, 100);
 			int tgt = -1;
 
-			if (tmp <= 60) {
-				tgt = 0;
+			if (roll <= 60) {
+				tgt = m_faceNormal;
 			}
-			else if (tmp <= 70) {
+			else if (roll <= 70) {
 				tgt = m_faceSmile;
 			}
-			else if (tmp <= 80) {
+			else if (roll <= 80) {
 				tgt = m_faceLaugh;
 			}
-			else if (tmp <= 90) {
+			else if (roll <= 90) {
 				tgt = m_faceMakeFun;
 			}
 			SetNextFaceTween(tgt, 1, 7);
